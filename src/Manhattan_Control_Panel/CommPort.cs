@@ -223,8 +223,9 @@ namespace Manhattan_Control_Panel
             }
 
             byte[] txbuffer = Encode(cmd, data);
-            // Drops stale input so an old reply is not taken as this one.
-            sPort.ReadExisting();
+            // Drops stale input so an old reply is not taken as this one. ReadExisting would do
+            // it too, but under Mono it throws TimeoutException when nothing is waiting.
+            sPort.DiscardInBuffer();
             mreReceive.Reset();
             // lastCmd must be set before sending so the reader can match the reply.
             lastCmd = cmd;

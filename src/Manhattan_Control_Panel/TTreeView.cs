@@ -150,7 +150,7 @@ namespace Manhattan_Control_Panel
                     OnDeletedTable?.Invoke(ctxNode.Tag, e);
                     // Keeps the group non-empty: deleting its last table leaves the placeholder.
                     if (ctxNode.Parent.Nodes.Count == 1) ctxNode.Parent.Nodes.Add("(no tables)");
-                    Nodes.Remove(ctxNode);
+                    ctxNode.Remove();
                     ((Grid)ctxNode.Tag).Dispose();
                     ctxNode = null;
                     this.Invalidate();
