@@ -51,7 +51,7 @@ namespace Manhattan_Control_Panel
                 decimal mag = (decimal)Math.Pow(10, decimalPlace);
                 value = Math.Truncate(value * mag) / mag; // now actually adjust the resolution of the number
                 // Then snap to the nearest multiple of Increment; with Increment 0.5, 2.7 becomes
-                // 3.0.
+                // 2.5.
                 return (Math.Round(value / Increment, 0) * Increment);
             }
             else
