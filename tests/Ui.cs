@@ -24,7 +24,7 @@ namespace Tests
         public static void Click(Control control, Point point, string clicks = "click 1")
         {
             Point screen = control.PointToScreen(point);
-            X("mousemove --sync " + screen.X + " " + screen.Y + " " + clicks);
+            X("mousemove " + screen.X + " " + screen.Y + " " + clicks);
         }
 
         public static void DoubleClick(Control control, Point point)

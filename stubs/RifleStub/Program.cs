@@ -97,7 +97,10 @@ namespace RifleStub
                     Send(ack, BitConverter.GetBytes(model));
                     break;
                 case 0x6A: // CMD_FW_MODEL_CONTROL_WRITE
+                    Send(ack);
+                    break;
                 case 0xC2: // CMD_ENTER_BOOTLOADER
+                    bootloaderLeft = false;
                     Send(ack);
                     break;
                 case 0xC4: // CMD_EXIT_BOOTLOADER
