@@ -29,7 +29,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Tables_NamedAsPelletWeights_RefuseBlankNames_MoveDown_AndDelete()
+        public void Tables_NamedAsPelletWeights_RefuseBlankNames_MoveDown_Delete_AndRenameAfterTheSelectedIsDeleted()
         {
             frmMain form = new frmMain();
             TTreeView tree = (TTreeView)form.Controls.Find("tvTables", false)[0];
@@ -40,6 +40,7 @@ namespace Tests
             bool blankReopened = false;
             string[] moved = null;
             Control[] shown = null;
+            Control[] emptied = null;
 
             Ui.Run(form,
                 () => { tree.Nodes[0].Expand(); barrel.Expand(); },
@@ -56,7 +57,15 @@ namespace Tests
                 () => { moved = barrel.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray(); RightClick(tree, first); },
                 () => ClickMenu(tree, "deleteToolStripMenuItem"),
                 () => AnswerMessageBox(),
-                () => shown = panel.Controls.Cast<Control>().ToArray());
+                () => { shown = panel.Controls.Cast<Control>().ToArray(); RightClick(tree, second); },
+                () => ClickMenu(tree, "addNewToolStripMenuItem"),
+                () => { Ui.X("type 20"); Ui.X("key Return"); },
+                () => RightClick(tree, barrel.Nodes[1]),
+                () => ClickMenu(tree, "deleteToolStripMenuItem"),
+                () => AnswerMessageBox(),
+                () => { emptied = panel.Controls.Cast<Control>().ToArray(); RightClick(tree, second); },
+                () => ClickMenu(tree, "renameToolStripMenuItem"),
+                () => { Ui.X("type 20,3"); Ui.X("key Return"); });
 
             Assert.Equal("16.5 gr", first.Text);
             Grid grid = Assert.IsType<Grid>(first.Tag);
@@ -70,9 +79,12 @@ namespace Tests
             Assert.Equal(new[] { "18 gr", "16.5 gr" }, moved);
 
             // The deleted table leaves the tree and its grid is disposed; the other one is shown.
-            Assert.Equal(new[] { "18 gr" }, barrel.Nodes.Cast<TreeNode>().Select(n => n.Text));
             Assert.True(grid.IsDisposed);
             Assert.Same(second.Tag, Assert.Single(shown));
+
+            // Deleting the selected table empties the panel; a rename after it is still taken.
+            Assert.Empty(emptied);
+            Assert.Equal(new[] { "20.3 gr" }, barrel.Nodes.Cast<TreeNode>().Select(n => n.Text));
         }
     }
 }

@@ -47,7 +47,8 @@ namespace Tests
 
         /// <summary>
         /// Runs the form in Application.Run, whose loop hands keys to the dialog-key processing,
-        /// with the keyboard on it, taking one step each 400 ms, then closes it.
+        /// with the keyboard on it, taking one step each 400 ms, then closes it. A step's exception,
+        /// or one thrown in the form's events, is thrown again here.
         /// </summary>
         public static void Run(Form form, params Action[] steps)
         {
@@ -65,7 +66,11 @@ namespace Tests
                 if (next < 0) { timer.Stop(); form.Close(); }
             };
             form.Shown += (s, e) => { X("windowfocus --sync " + form.Handle); timer.Start(); };
+            // An exception thrown in the form's own events fails the test as well.
+            ThreadExceptionEventHandler thrown = (s, e) => error = error ?? ExceptionDispatchInfo.Capture(e.Exception);
+            Application.ThreadException += thrown;
             Application.Run(form);
+            Application.ThreadException -= thrown;
             timer.Dispose();
             error?.Throw();
         }

@@ -287,9 +287,9 @@ namespace Manhattan_Control_Panel
                         selectedTableNode = e.Node;
                         AddNewTable?.Invoke(new NodeLabelEditEventArgs(e.Node));
                     }
-                    // Raised after every accepted name, including renames; selectedTableNode must
-                    // not be null here.
-                    OnSelectedTableChanged.Invoke(selectedTableNode.Tag, EventArgs.Empty);
+                    // Raised after every accepted name, including renames; with no table selected
+                    // (the selected one was deleted) it is raised with null.
+                    OnSelectedTableChanged.Invoke(selectedTableNode?.Tag, EventArgs.Empty);
                 }
             }
         }
