@@ -14,22 +14,16 @@ namespace Manhattan_Control_Panel
         {
         }
         
-        protected override void OnKeyUp(KeyEventArgs e)
+        protected override void OnKeyDown(KeyEventArgs e)
         {
             // Change Return key with tab-key
             if (e.KeyCode == Keys.Return)
             {
                 // Return moves focus like Tab, which also fires OnLeave and restores the label
-                // text.
+                // text. Suppressing Return stops the default beep and handling.
                 SendKeys.Send("{TAB}");
                 e.Handled = e.SuppressKeyPress = true;
             }
-            base.OnKeyUp(e);
-        }
-        protected override void OnKeyDown(KeyEventArgs e)
-        {
-            // Suppressing Return on key down as well stops the default beep and handling.
-            if (e.KeyCode == Keys.Return) e.Handled = e.SuppressKeyPress = true;
             base.OnKeyDown(e);
         }
         // 入力小数点文字を制限する
