@@ -52,6 +52,8 @@ namespace Tests
 
             using (new RifleLine(options))
             {
+                // As on a first start: the first listed port opens, then the user picks the line's.
+                CommPort.Instance.Open("/dev/ttyS81");
                 CommPort.Instance.Open("/dev/ttyS80");
                 frmUpdate form = new frmUpdate();
                 try

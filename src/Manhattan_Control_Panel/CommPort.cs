@@ -61,13 +61,14 @@ namespace Manhattan_Control_Panel
 
         private void StopReading()
         {
-            // Signalling the event makes the reader loop exit on its next check; the thread is not
-            // joined.
+            // Signalling the event makes the reader loop exit on its next check; the thread is
+            // joined so that no old reader runs on beside a new one.
             if (!mreTerminate.WaitOne(0))
             {
                 if (_readThread != null)
                 {
                     mreTerminate.Set();
+                    _readThread.Join();
                     _readThread = null;
                 }
             }

@@ -47,7 +47,7 @@ namespace Manhattan_Control_Panel
         private void ShowStatus(string status)
         {
             if (InvokeRequired)
-                Invoke((MethodInvoker)delegate { ShowStatus(status); });
+                BeginInvoke((MethodInvoker)delegate { ShowStatus(status); });
             else
                 lblStatus.Text = status;
         }
