@@ -31,6 +31,16 @@ namespace Tests
             Assert.Equal("AVT_v2.01", HEX.VersionInfo);
         }
 
+        [Theory]
+        [InlineData("AVT_v2.01\0\0\0")]
+        [InlineData("AVT_v2.01 build 0001\0")]
+        public void Load_EndsTheVersionRecordAtItsFirstZero(string record)
+        {
+            HEX.Load(Write(Record(0, 4, 0x01, 0x00), Record(0x0000, 0, Encoding.ASCII.GetBytes(record)), End));
+
+            Assert.Equal(record.Substring(0, record.IndexOf('\0')), HEX.VersionInfo);
+        }
+
         [Fact]
         public void Load_ThrowsOnABadChecksum_ALineWithoutColon_AndAMissingEndRecord()
         {

@@ -40,6 +40,7 @@ namespace Tests
 
         [Theory]
         [InlineData("", "Update completed!", enmProgressColor.Green)]
+        [InlineData("--busy 2000", "Update completed!", enmProgressColor.Green)]
         [InlineData("--version SUB_v1.20 --model 2834", "Error! Firmware version mismatch.", enmProgressColor.Red)]
         [InlineData("--manufacturer 20", "Error! Data memory identity did not match.", enmProgressColor.Red)]
         public void Update_EndsAsTheRifleAnswers(string options, string expected, enmProgressColor color)

@@ -124,7 +124,7 @@ namespace Manhattan_Control_Panel
                                 {
                                     if (mreVerbose.IsSet) InvokeUnsolicitedLog(ack, data.Skip(1).ToArray());
                                 }
-                                else if ((int)ack == ((int)lastCmd | 1))
+                                else if ((int)ack == ((int)lastCmd | 1) || ack == Ack.ACK_IN_PROGRESS)
                                 {
                                     lock (objlock) { response = new RESPONSE(ack, data.Skip(1).ToArray()); }
                                     mreReceive.Set();
@@ -249,7 +249,10 @@ namespace Manhattan_Control_Panel
                 if (WaitHandle.WaitAny(new WaitHandle[] { mreReceive, mreTerminate }, 500) == 0)
                 {
                     RESPONSE rx;
-                    lock (objlock) { rx = response; }
+                    // The reply is taken and the event reset together, so a reply that ends no
+                    // wait (ACK_IN_PROGRESS, or ACK_EMPTY from a read error) leaves the next one
+                    // its full time.
+                    lock (objlock) { rx = response; mreReceive.Reset(); }
                     if (rx.ack == Ack.NAK)
                     {
                         if (verbose)

@@ -38,9 +38,11 @@ namespace Manhattan_Control_Panel
                     using (SolidBrush forebrush = new SolidBrush(ForeColor))
                     {
                         e.Graphics.FillRectangle(backbrush, e.Bounds);
-                        StringFormat f = new StringFormat();
-                        f.Alignment = StringAlignment.Far;
-                        e.Graphics.DrawString(text, e.Font, forebrush, e.Bounds, f);
+                        using (StringFormat f = new StringFormat())
+                        {
+                            f.Alignment = StringAlignment.Far;
+                            e.Graphics.DrawString(text, e.Font, forebrush, e.Bounds, f);
+                        }
                     }
                 }
             }

@@ -54,10 +54,10 @@ namespace Manhattan_Control_Panel
 
         private static string end_message = "";
         /// <summary>
-        /// Holds the version text written to the version region; its 16 chars cap the index that
-        /// region can use.
+        /// Holds the version text written to the version region, one char for each of its
+        /// addresses.
         /// </summary>
-        private static char[] versionBuffer = new char[16];
+        private static char[] versionBuffer = new char[VERSION_INFO_ADDR_END - VERSION_INFO_ADDR_START + 1];
         private static string versionString = "";
 
         private HEX()
@@ -80,11 +80,11 @@ namespace Manhattan_Control_Panel
                             // Keeps a sliding window of the last 9 characters, e.g. "xAVT_v1.23"
                             // becomes "AVT_v1.23".
                             if (str.Length > 9) str = str.Substring(1, 9);
-                            if (str.StartsWith("AVT_v") || str.StartsWith("SUB_v"))
+                            if (versionString == "" && (str.StartsWith("AVT_v") || str.StartsWith("SUB_v")))
                             {
                                 versionString = str;
-                                // This break leaves only the inner loop, so the outer loop carries
-                                // on to later pages, although the window is no longer read there.
+                                // This break leaves only the inner loop; the check above keeps a
+                                // later page's match from replacing the first hit.
                                 break;
                             }
                         }
@@ -133,13 +133,14 @@ namespace Manhattan_Control_Panel
                 pm.data[addr - pm.addr] = b;
                 EEPROM.Add(pm);
             }
-            else if (addr >= VERSION_INFO_ADDR_START && addr < VERSION_INFO_ADDR_END)
+            else if (addr >= VERSION_INFO_ADDR_START && addr <= VERSION_INFO_ADDR_END)
             {
                 int index = (int)addr - (int)VERSION_INFO_ADDR_START;
-                // A zero byte ends the string, and the version is cut to the bytes before it.
+                // The first zero byte ends the string, and the version is cut to the bytes before
+                // it; later zeros, such as padding, leave it as it is.
                 if (b > 0)
                     versionBuffer[index] = (char)b;
-                else
+                else if (versionString == "")
                     versionString = new string(versionBuffer).Substring(0, index);
             }
             else 

@@ -10,6 +10,11 @@ namespace Manhattan_Control_Panel
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                bkBrush.Dispose();
+                foreach (System.Drawing.Drawing2D.LinearGradientBrush brush in barBrush) brush.Dispose();
+            }
             base.Dispose(disposing);
         }
 

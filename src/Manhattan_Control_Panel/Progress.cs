@@ -99,6 +99,9 @@ namespace Manhattan_Control_Panel
             if (Height != height)
             {
                 height = Height;
+                // The brushes made for the old height are freed before they are replaced.
+                bkBrush?.Dispose();
+                if (barBrush != null) foreach (LinearGradientBrush brush in barBrush) brush.Dispose();
                 // Index 4 of the colour arrays is the background gradient, kept apart from the
                 // four bar colours.
                 bkBrush = new LinearGradientBrush(new Point(0, 0),

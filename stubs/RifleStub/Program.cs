@@ -2,7 +2,7 @@
 // of a serial line, reads command frames (0x02, count of code and data bytes in 2 bytes
 // little-endian, code, data, checksum making count to checksum add up to 0 modulo 256) and
 // answers each from its own memories.
-//   mono RifleStub.exe PORT [--version AVT_v1.27] [--model 4012] [--manufacturer 9D]
+//   mono RifleStub.exe PORT [--version AVT_v1.27] [--model 4012] [--manufacturer 9D] [--busy 0]
 using System;
 using System.Collections.Generic;
 using System.IO.Ports;
@@ -16,6 +16,7 @@ namespace RifleStub
         static string version = "AVT_v1.27";
         static ushort model = 4012;
         static byte manufacturer = 0x9D;
+        static int busy = 0;
         static bool locked = true;
         static bool flashWritten = false;
         static bool bootloaderLeft = false;
@@ -31,6 +32,7 @@ namespace RifleStub
                 if (args[i] == "--version") version = args[i + 1];
                 else if (args[i] == "--model") model = ushort.Parse(args[i + 1]);
                 else if (args[i] == "--manufacturer") manufacturer = Convert.ToByte(args[i + 1], 16);
+                else if (args[i] == "--busy") busy = int.Parse(args[i + 1]);
             }
 
             port = new SerialPort(args[0], 115200);
@@ -57,6 +59,16 @@ namespace RifleStub
             f.AddRange(data);
             f.Add((byte)-f.Skip(1).Sum(x => x));
             port.Write(f.ToArray(), 0, f.Count);
+        }
+
+        /// <summary>
+        /// An erase that takes the --busy milliseconds: ACK_IN_PROGRESS (0x23) each 250 ms, then
+        /// the frames sent meanwhile are dropped.
+        /// </summary>
+        static void Busy()
+        {
+            for (int t = 0; t < busy; t += 250) { Send(0x23); System.Threading.Thread.Sleep(250); }
+            port.DiscardInBuffer();
         }
 
         static void Fill(Dictionary<uint, byte> memory, uint addr, uint size)
@@ -111,6 +123,7 @@ namespace RifleStub
                     Send(ack, manufacturer, 0x60, 0x14);
                     break;
                 case 0xA2: // CMD_QSPI_SECTOR_ERASE
+                    Busy();
                     Fill(qspi, addr, 0x1000);
                     Send(ack, 1);
                     break;
@@ -135,6 +148,7 @@ namespace RifleStub
                     Send(ack, 1);
                     break;
                 case 0xB0: // CMD_ERASE_FLASH
+                    Busy();
                     if (!locked) Fill(flash, addr, 0x4000);
                     Send(ack, (byte)(locked ? 1 : 0));
                     break;
