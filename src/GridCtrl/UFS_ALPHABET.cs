@@ -51,9 +51,9 @@ namespace GridCtrl {
 		public static byte[] ConvertAsciiNameToBytes(string s) {
 			byte[] res = new byte[4];
 			// The byte order is reversed, so "AB12" becomes {2, 1, 11, 10}. The string needs at
-			// least four characters.
+			// least four characters; one outside the set is stored as the code of '-'.
 			for (int i = 0; i < 4; i++)
-				res[i] = (byte)validChars.IndexOf(s[3 - i]);
+				res[i] = ConvertFromAsciiChar(s[3 - i]);
 			return res;
 		}
 	}
