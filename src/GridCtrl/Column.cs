@@ -24,7 +24,7 @@ namespace GridCtrl {
 		/// Text column. When ufs is set, the UFS character set applies. The numeric range
 		/// properties keep their zero defaults.
 		/// </summary>
-		public Column(Grid parentGrid, int width, int maxLenght, bool ufs) {
+		public Column(Grid parentGrid, int width, int maxLength, bool ufs) {
 			if (ufs)
 				Type = ColumnType.TextUFS;
 			else
@@ -32,7 +32,7 @@ namespace GridCtrl {
 
 			grid = parentGrid;
 			this.Size = width;
-			this.MaxLength = maxLenght;
+			this.MaxLength = maxLength;
 		}
 
 		/// <summary>

@@ -81,10 +81,10 @@ namespace Manhattan_Control_Panel
                 Delegate[] clients = UnsolicitedLog.GetInvocationList();
                 for (int i = 0; i < clients.Count(); i++)
                 {
-                    CommPort.DataReceivedEventHandler form = (CommPort.DataReceivedEventHandler)clients[i];
+                    CommPort.DataReceivedEventHandler handler = (CommPort.DataReceivedEventHandler)clients[i];
                     // Handlers are called asynchronously so the reader thread does not wait on UI
                     // handlers; EndAsyncEvent collects the results.
-                    form.BeginInvoke(ack, data, new AsyncCallback(EndAsyncEvent), null);
+                    handler.BeginInvoke(ack, data, new AsyncCallback(EndAsyncEvent), null);
                 }
             }
         }

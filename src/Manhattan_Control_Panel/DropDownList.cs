@@ -27,8 +27,8 @@ namespace Manhattan_Control_Panel
             // DrawItem can arrive with index -1 when nothing is selected; nothing is drawn then.
             if (e.Index < 0 || e.Index >= Items.Count) return;
 
-            object olditem = Items[e.Index];
-            String text = olditem == null ? "(null)" : olditem.ToString();
+            object item = Items[e.Index];
+            String text = item == null ? "(null)" : item.ToString();
             // ComboBoxEdit marks the closed box's own area: drawn right-aligned in control colours
             // without highlight.
             if ((e.State & DrawItemState.ComboBoxEdit) == DrawItemState.ComboBoxEdit)

@@ -306,8 +306,8 @@ namespace Manhattan_Control_Panel
                         return;
                     }
 
-                    UInt32 addr2 = BitConverter.ToUInt32(response.data, 0);
-                    if (addr2 != HEX.EEPROM[i].addr)
+                    UInt32 returnedAddr = BitConverter.ToUInt32(response.data, 0);
+                    if (returnedAddr != HEX.EEPROM[i].addr)
                     {
                         UpdateProgress("Error! Address returned did not match: 0x" + HEX.EEPROM[i].addr.ToString("X8"), 100, enmProgressColor.Red);
                         return;
