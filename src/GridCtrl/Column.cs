@@ -68,7 +68,6 @@ namespace GridCtrl {
 
 				// Note disposing has been done.
 				disposed = true;
-			} else {
 			}
 		}
 

@@ -165,10 +165,6 @@ namespace GridCtrl
             if (e.KeyCode == Keys.Tab)
                 e.IsInputKey = true;
         }
-        protected override void OnKeyPress(KeyPressEventArgs e)
-        {
-            base.OnKeyPress(e);
-        }
         protected override void OnKeyDown(KeyEventArgs e)
         {
             // Escape key. Cancel editing, don't set the data.

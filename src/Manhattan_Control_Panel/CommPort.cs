@@ -79,7 +79,7 @@ namespace Manhattan_Control_Panel
             if (UnsolicitedLog != null)
             {
                 Delegate[] clients = UnsolicitedLog.GetInvocationList();
-                for (int i = 0; i < clients.Count(); i++)
+                for (int i = 0; i < clients.Length; i++)
                 {
                     CommPort.DataReceivedEventHandler handler = (CommPort.DataReceivedEventHandler)clients[i];
                     // Handlers are called asynchronously so the reader thread does not wait on UI
@@ -94,7 +94,7 @@ namespace Manhattan_Control_Panel
             var ar = (System.Runtime.Remoting.Messaging.AsyncResult)iar;
             var invokedMethod = (CommPort.DataReceivedEventHandler)ar.AsyncDelegate;
             try { invokedMethod.EndInvoke(iar); }
-            catch {; }
+            catch { }
         }
 
         private void ReadPortThread()

@@ -76,7 +76,7 @@ namespace Manhattan_Control_Panel
                     foreach (FLASH_PAGE seq in FLASH)
                         foreach (byte ch in seq.data)
                         {
-                            str += ((char)ch).ToString();
+                            str += (char)ch;
                             // Keeps a sliding window of the last 9 characters, e.g. "xAVT_v1.23"
                             // becomes "AVT_v1.23".
                             if (str.Length > 9) str = str.Substring(1, 9);
@@ -111,7 +111,7 @@ namespace Manhattan_Control_Panel
             {
                 pm.size = FLASH_SECTOR_SIZE;
                 // Aligns down to the page start, e.g. 0x08005123 & ~0x3FFF = 0x08004000.
-                pm.addr = addr & (uint)~(FLASH_SECTOR_SIZE - 1);
+                pm.addr = addr & ~(FLASH_SECTOR_SIZE - 1);
                 // Unwritten bytes stay 0xFF, the value of erased flash.
                 pm.data = Enumerable.Repeat<byte>(0xFF, (int)FLASH_SECTOR_SIZE).ToArray();
                 pm.data[addr - pm.addr] = b;
@@ -120,7 +120,7 @@ namespace Manhattan_Control_Panel
             else if (addr >= QSPI_ADDR_START && addr < (QSPI_ADDR_START + QSPI_SECTOR_COUNT * QSPI_SECTOR_SIZE))
             {
                 pm.size = QSPI_SECTOR_SIZE;
-                pm.addr = addr & (uint)~(QSPI_SECTOR_SIZE - 1);
+                pm.addr = addr & ~(QSPI_SECTOR_SIZE - 1);
                 pm.data = Enumerable.Repeat<byte>(0xFF, (int)QSPI_SECTOR_SIZE).ToArray();
                 pm.data[addr - pm.addr] = b;
                 QSPI.Add(pm);
@@ -128,7 +128,7 @@ namespace Manhattan_Control_Panel
             else if (addr < (EEPROM_ADDR_START + EEPROM_PAGE_COUNT * EEPROM_PAGE_SIZE))
             {
                 pm.size = EEPROM_PAGE_SIZE;
-                pm.addr = addr & (uint)~(EEPROM_PAGE_SIZE - 1);
+                pm.addr = addr & ~(EEPROM_PAGE_SIZE - 1);
                 pm.data = Enumerable.Repeat<byte>(0xFF, (int)EEPROM_PAGE_SIZE).ToArray();
                 pm.data[addr - pm.addr] = b;
                 EEPROM.Add(pm);
@@ -188,9 +188,9 @@ namespace Manhattan_Control_Panel
                 for (int i = 0; i < bufHexFile.Length; i++)
                     bufHexFile[i] = Convert.ToByte(line.Substring(1 + i * 2, 2), 16);
 
-                int bytes_count = (int)(bufHexFile[0]); /* record data length */
-                UInt32 addrl = (UInt32)(bufHexFile[1] * (UInt32)256 + bufHexFile[2]); /* 16 bits address within the extended segment */
-                int recordType = (int)(bufHexFile[3]); /* Record type according to intel format */
+                int bytes_count = bufHexFile[0]; /* record data length */
+                UInt32 addrl = bufHexFile[1] * (UInt32)256 + bufHexFile[2]; /* 16 bits address within the extended segment */
+                int recordType = bufHexFile[3]; /* Record type according to intel format */
 
                 /* Obtain checksum of a whole line and verify */
                 byte checksum = 0;
@@ -222,7 +222,7 @@ namespace Manhattan_Control_Panel
                         throw new Exception("Start Segment Address field (" + l + ") not supported in file \"" + Path.GetFileName(fname) + "\"");
                     case 0x04: // Extended linear address record (Used)
                         // Upper 16 address bits, e.g. bytes 08 00 give 0x08000000.
-                        addrh = (UInt32)(((UInt32)bufHexFile[4] << 8) + (UInt32)bufHexFile[5]) << 16;
+                        addrh = (((UInt32)bufHexFile[4] << 8) + bufHexFile[5]) << 16;
                         break;
                     case 0x05: // Start linear address record
                         break;

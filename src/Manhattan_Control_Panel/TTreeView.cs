@@ -377,13 +377,12 @@ namespace Manhattan_Control_Panel
             }
 
             Font fontToUse = e.Node.NodeFont != null ? e.Node.NodeFont : Font;
-            String text = e.Node.Text;
             using (SolidBrush backbrush = new SolidBrush(BackColor))
             {
                 e.Graphics.FillRectangle(backbrush, e.Node.Bounds);
             }
 
-            TextRenderer.DrawText(e.Graphics, text, fontToUse, e.Node.Bounds, ForeColor, BackColor, TextFormatFlags.Default);
+            TextRenderer.DrawText(e.Graphics, e.Node.Text, fontToUse, e.Node.Bounds, ForeColor, BackColor, TextFormatFlags.Default);
 
            // The 16-pixel arrow is centred on the row at the left edge: a 20-pixel row puts it 2
            // pixels below the row top.

@@ -230,7 +230,7 @@ namespace Manhattan_Control_Panel
             // 64 per 16384-byte flash page. 2 sectors, 3 pages and 1 flash page give 32 + 3 + 64 =
             // 99. The long arithmetic keeps the multiply from overflowing.
             int total = (int)(HEX.QSPI.Count * 4096L / 256L);
-            total += (int)(HEX.EEPROM.Count);
+            total += HEX.EEPROM.Count;
             total += (int)(HEX.FLASH.Count * 16384L / 256L);
             // A double, so fractional percentages accumulate. It is truncated only for display.
             double count = 0;
