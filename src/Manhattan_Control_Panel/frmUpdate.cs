@@ -229,9 +229,9 @@ namespace Manhattan_Control_Panel
             // The total counts steps of 256 bytes: 16 per 4096-byte sector, 1 per EEPROM page and
             // 64 per 16384-byte flash page. 2 sectors, 3 pages and 1 flash page give 32 + 3 + 64 =
             // 99. The long arithmetic keeps the multiply from overflowing.
-            int total = (int)(HEX.QSPI.Count * 4096L / 256L);
+            int total = (int)(HEX.QSPI.Count * HEX.QSPI_SECTOR_SIZE / 256L);
             total += HEX.EEPROM.Count;
-            total += (int)(HEX.FLASH.Count * 16384L / 256L);
+            total += (int)(HEX.FLASH.Count * HEX.FLASH_SECTOR_SIZE / 256L);
             // A double, so fractional percentages accumulate. It is truncated only for display.
             double count = 0;
 
@@ -399,8 +399,8 @@ namespace Manhattan_Control_Panel
                             int v = int.Parse(version.Substring(version.Length - 4, 4).Replace(".", ""));
                             if (v > 126)
                             {
-                                // Sent only to firmware above 127. If the version read fails, this
-                                // step is skipped and the update still reports success.
+                                // Sent only to firmware 127 and above. If the version read fails,
+                                // this step is skipped and the update still reports success.
                                 if (TrySendAndReceive(Cmd.CMD_FW_MODEL_CONTROL_WRITE).ack != Ack.ACK_FW_MODEL_CONTROL_WRITE)
                                 {
                                     UpdateProgress("Error! Firmware update failed, please try again.", 100, enmProgressColor.Red);
