@@ -17,7 +17,7 @@ namespace GridCtrl
         /// </summary>
         /// <param name="gridCtrl">Grid associated with</param>
         /// <param name="selectedCell">Selected cell</param>
-        /// <param name="rect">Text boxt size</param>
+        /// <param name="rect">Text box size</param>
         public TextCellEditor(Grid gridCtrl, Cell selectedCell, Rectangle rect)
         {
             this.gridCtrl = gridCtrl;

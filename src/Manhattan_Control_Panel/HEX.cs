@@ -18,7 +18,7 @@ namespace Manhattan_Control_Panel
          *  > All HEX file data will be mapped to a memory start at 0, the data read or written from that address
          *  > Data can be written repeatedly to the same address with the latest one overwriting the oldest
          *  > When the whole file is parsed, the memory address are mapped to the appropriate physical memory
-         *  The structure contain a start address, a variable length array and an enumerator to Mem_Type
+         *  The structure (FLASH_PAGE) contains a start address, a size and a byte array, in one list per memory type
          *  The structure is defined with the physical address for simplicity of assignement, i.e.:
          *  Flash Physical Address    0x08004000 -> 0x0800FFFF
          *  QSPI  Physical Address    0x90000000 -> 0x900FFFFF
