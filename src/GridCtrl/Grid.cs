@@ -240,9 +240,14 @@ namespace GridCtrl
         {
             base.OnControlRemoved(e);
             // Keyboard input comes back to the grid once the editor is gone; deferred, as the
-            // container still counts the editor as its active control here.
+            // container still counts the editor as its active control here. The editor and its
+            // font serve that edit alone, so they are freed then too.
             if (e.Control == editor)
-                BeginInvoke((MethodInvoker)delegate { Focus(); });
+            {
+                Control removed = e.Control;
+                Font font = removed.Font;
+                BeginInvoke((MethodInvoker)delegate { Focus(); removed.Dispose(); font.Dispose(); });
+            }
         }
 
         protected override void OnMouseDown(MouseEventArgs e)

@@ -71,10 +71,6 @@ namespace GridCtrl
             {
                 selectedCell.Value = this.Text;
             }
-            // The editor and its font serve this edit alone: they are freed once the key or click
-            // that ended it is handled.
-            Font font = Font;
-            gridCtrl.BeginInvoke((MethodInvoker)delegate { Dispose(); font.Dispose(); });
         }
     }
 
