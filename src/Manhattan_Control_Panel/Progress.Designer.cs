@@ -11,10 +11,7 @@ namespace Manhattan_Control_Panel
                 components.Dispose();
             }
             if (disposing)
-            {
-                bkBrush.Dispose();
-                foreach (System.Drawing.Drawing2D.LinearGradientBrush brush in barBrush) brush.Dispose();
-            }
+                DisposeBrushes();
             base.Dispose(disposing);
         }
 

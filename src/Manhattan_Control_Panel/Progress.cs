@@ -100,8 +100,7 @@ namespace Manhattan_Control_Panel
             {
                 height = Height;
                 // The brushes made for the old height are freed before they are replaced.
-                bkBrush?.Dispose();
-                if (barBrush != null) foreach (LinearGradientBrush brush in barBrush) brush.Dispose();
+                DisposeBrushes();
                 // Index 4 of the colour arrays is the background gradient, kept apart from the
                 // four bar colours.
                 bkBrush = new LinearGradientBrush(new Point(0, 0),
@@ -134,6 +133,12 @@ namespace Manhattan_Control_Panel
             }
             Invalidate();
 
+        }
+
+        private void DisposeBrushes()
+        {
+            bkBrush?.Dispose();
+            if (barBrush != null) foreach (LinearGradientBrush brush in barBrush) brush.Dispose();
         }
 
     }
